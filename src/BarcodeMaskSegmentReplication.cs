@@ -1,0 +1,112 @@
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
+using MelriVik.Omni.Domain.DataModel.Base.Replication;
+using MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Replication;
+using System;
+
+namespace Infrastructure.Replication
+{
+    /// <summary>
+    /// Pulls barcode mask segments from the service in batches and writes each batch to the local
+    /// database before asking for the next one.
+    /// </summary>
+    public class BarcodeMaskSegmentReplication : BaseReplication
+    {
+        private BarcodeMaskSegmentImportRepository importRepository;
+
+        public BarcodeMaskSegmentReplication()
+        {           
+            importRepository = new BarcodeMaskSegmentImportRepository();
+        }
+
+        public void Replicate(string storeId, string terminalId, bool fullReplication, int batchSize = 100)
+        {
+            string lastKey = "";
+            string maxKey = "";
+            int count = 0;
+            int recordsRemaining = 0;
+            int recordsSoFar = 0;
+            TotalCount = 0;
+
+            // An incremental run resumes after the key saved by the last run; a full run starts
+            // from an empty key.
+            if (fullReplication == false)
+                lastKey = GetLastKey(TableName.BarcodeMaskSegment);
+
+            do
+            {
+                var replResponse = ReplicateBarcodeMaskSegments(storeId, terminalId, batchSize, fullReplication, lastKey, maxKey);
+                recordsRemaining = replResponse.RecordsRemaining;
+                lastKey = replResponse.LastKey;
+                maxKey = replResponse.MaxKey;
+                recordsSoFar += replResponse.BarcodeMaskSegments.Count;
+
+                // The total is fixed from the first response only: records received plus those
+                // still remaining. Example: 100 received and 250 remaining gives 350.
+                if (count == 0)
+                    TotalCount = recordsRemaining + recordsSoFar;
+
+                // Existing rows are cleared only after the first batch arrives, so a failed first
+                // call leaves the old data in place.
+                if (fullReplication && count == 0)
+                    DeleteAll();
+
+                SaveToSql(replResponse.BarcodeMaskSegments);
+
+                // Progress is saved after every batch so a later run can resume from this key; the
+                // final flag is set once nothing remains.
+                SaveLastKey(TableName.BarcodeMaskSegment, fullReplication, lastKey, recordsSoFar, TotalCount, ThreadId, (recordsRemaining == 0));
+                count++;
+            }
+            while (recordsRemaining > 0 && count < 200);
+        }
+
+        private ReplBarcodeMaskSegmentResponse ReplicateBarcodeMaskSegments(string storeId, string terminalId, int batchSize, bool fullReplication, string lastKey, string maxKey)
+        {
+            var repository = new ReplicationRepository();
+            ReplBarcodeMaskSegmentResponse barcodeMaskSegments = null;
+
+            // Tries the service call up to retryCounter times; only the last failure is rethrown.
+            for (int i = 1; i <= retryCounter; i++)
+            {
+                try
+                {
+                    barcodeMaskSegments = repository.ReplInvBarcodeMaskSegments(storeId, terminalId, batchSize, fullReplication, lastKey, maxKey);
+                }
+                catch (Exception)
+                {
+                    if (i == retryCounter)
+                        throw;
+                    continue;
+                }
+                break;
+            }
+
+            return barcodeMaskSegments;
+        }
+
+        private void SaveToSql(System.Collections.Generic.List<ReplBarcodeMaskSegment> barcodeMaskSegments)
+        {
+            // Retries the save up to sqlRetryCounter times and rethrows the last failure.
+            for (int i = 1; i <= sqlRetryCounter; i++)
+            {
+                try
+                {
+                    importRepository.Save(barcodeMaskSegments);
+                }
+                catch (Exception)
+                {
+                    if (i == sqlRetryCounter)
+                        throw;
+                    continue;
+                }
+                break;
+            }
+        }
+
+        private void DeleteAll()
+        {
+            importRepository.DeleteAll();
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
+using MelriVik.Omni.Domain.DataModel.Base.Replication;
+using MelriVik.Omni.Infrastructure.Data.Omniservice.Pos.Replication;
+using System;
+
+namespace Infrastructure.Replication
+{
+    /// <summary>
+    /// Pulls currency exchange rates in batches and writes each batch locally before asking for the
+    /// next one.
+    /// </summary>
+    public class CurrencyExchRateReplication : BaseReplication
+    {
+        private CurrencyExchRateImportRepository importRepository;
+
+        public CurrencyExchRateReplication()
+        {           
+            importRepository = new CurrencyExchRateImportRepository();
+        }
+
+        public void Replicate(bool fullReplication, int batchSize = 100)
+        {
+            string lastKey = "";
+            string maxKey = "";
+            int count = 0;
+            int recordsRemaining = 0;
+            int recordsSoFar = 0;
+            TotalCount = 0;
+
+            // An incremental run resumes after the key saved by the last run; a full run starts
+            // from an empty key.
+            if (fullReplication == false)
+                lastKey = GetLastKey(TableName.CurrencyExchRate);
+
+            do
+            {
+                var replResponse = ReplicateCurrencyExchRate(batchSize, fullReplication, lastKey, maxKey);
+                recordsRemaining = replResponse.RecordsRemaining;
+                lastKey = replResponse.LastKey;
+                maxKey = replResponse.MaxKey;
+                recordsSoFar += replResponse.CurrencyExchRates.Count;
+
+                // The total is fixed from the first response only: received plus remaining.
+                // Example: 100 received and 250 remaining gives 350.
+                if (count == 0)
+                    TotalCount = recordsRemaining + recordsSoFar;
+
+                // Existing rows are cleared only after the first batch arrives, so a failed first
+                // call leaves the old data in place.
+                if (fullReplication && count == 0)
+                    DeleteAll();
+
+                SaveToSql(replResponse.CurrencyExchRates);
+
+                // Progress is saved after every batch so a later run can resume from this key; the
+                // final flag is set once nothing remains.
+                SaveLastKey(TableName.CurrencyExchRate, fullReplication, lastKey, recordsSoFar, TotalCount, ThreadId, (recordsRemaining == 0));
+                count++;
+            }
+            while (recordsRemaining > 0 && count < 200);
+        }
+
+        private ReplCurrencyExchRateResponse ReplicateCurrencyExchRate(int batchSize, bool fullReplication, string lastKey, string maxKey)
+        {
+            var repository = new ReplicationRepository();
+            ReplCurrencyExchRateResponse CurrencyExchRates = null;
+
+            // Tries the service call up to retryCounter times; only the last failure is rethrown.
+            for (int i = 1; i <= retryCounter; i++)
+            {
+                try
+                {
+                    CurrencyExchRates = repository.ReplicateCurrencyExchRate(batchSize, fullReplication, lastKey, maxKey);
+                }
+                catch (Exception)
+                {
+                    if (i == retryCounter)
+                        throw;
+                    continue;
+                }
+                break;
+            }
+
+            return CurrencyExchRates;
+        }
+
+        private void SaveToSql(System.Collections.Generic.List<ReplCurrencyExchRate> currencyExchRates)
+        {
+            // Retries the save up to sqlRetryCounter times and rethrows the last failure.
+            for (int i = 1; i <= sqlRetryCounter; i++)
+            {
+                try
+                {
+                    importRepository.Save(currencyExchRates);
+                }
+                catch (Exception)
+                {
+                    if (i == sqlRetryCounter)
+                        throw;
+                    continue;
+                }
+                break;
+            }
+        }
+
+        private void DeleteAll()
+        {
+            importRepository.DeleteAll();
+        }
+    }
+}
