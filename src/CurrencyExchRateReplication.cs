@@ -64,14 +64,14 @@ namespace Infrastructure.Replication
         private ReplCurrencyExchRateResponse ReplicateCurrencyExchRate(int batchSize, bool fullReplication, string lastKey, string maxKey)
         {
             var repository = new ReplicationRepository();
-            ReplCurrencyExchRateResponse CurrencyExchRates = null;
+            ReplCurrencyExchRateResponse currencyExchRates = null;
 
             // Tries the service call up to retryCounter times; only the last failure is rethrown.
             for (int i = 1; i <= retryCounter; i++)
             {
                 try
                 {
-                    CurrencyExchRates = repository.ReplicateCurrencyExchRate(batchSize, fullReplication, lastKey, maxKey);
+                    currencyExchRates = repository.ReplicateCurrencyExchRate(batchSize, fullReplication, lastKey, maxKey);
                 }
                 catch (Exception)
                 {
@@ -82,7 +82,7 @@ namespace Infrastructure.Replication
                 break;
             }
 
-            return CurrencyExchRates;
+            return currencyExchRates;
         }
 
         private void SaveToSql(System.Collections.Generic.List<ReplCurrencyExchRate> currencyExchRates)
