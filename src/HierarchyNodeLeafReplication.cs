@@ -35,7 +35,7 @@ namespace Infrastructure.Replication
 
             do
             {
-                var replResponse = ReplicateHierarchyNodeLink(storeId, batchSize, fullReplication, lastKey, maxKey);
+                var replResponse = ReplicateHierarchyLeafs(storeId, batchSize, fullReplication, lastKey, maxKey);
                 recordsRemaining = replResponse.RecordsRemaining;
                 lastKey = replResponse.LastKey;
                 maxKey = replResponse.MaxKey;
@@ -61,17 +61,17 @@ namespace Infrastructure.Replication
             while (recordsRemaining > 0 && count < 200);
         }
 
-        private ReplHierarchyLeafResponse ReplicateHierarchyNodeLink(string storeId, int batchSize, bool fullReplication, string lastKey, string maxKey)
+        private ReplHierarchyLeafResponse ReplicateHierarchyLeafs(string storeId, int batchSize, bool fullReplication, string lastKey, string maxKey)
         {
             var repository = new ReplicationRepository();
-            ReplHierarchyLeafResponse nodes = null;
+            ReplHierarchyLeafResponse leafs = null;
 
             // Tries the service call up to retryCounter times; only the last failure is rethrown.
             for (int i = 1; i <= retryCounter; i++)
             {
                 try
                 {
-                    nodes = repository.ReplicateHierarchyLeaf(storeId, batchSize, fullReplication, lastKey, maxKey);
+                    leafs = repository.ReplicateHierarchyLeaf(storeId, batchSize, fullReplication, lastKey, maxKey);
                 }
                 catch (Exception)
                 {
@@ -82,7 +82,7 @@ namespace Infrastructure.Replication
                 break;
             }
 
-            return nodes;
+            return leafs;
         }
 
         private void SaveToSql(System.Collections.Generic.List<ReplHierarchyLeaf> leafs)
